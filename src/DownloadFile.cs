@@ -101,6 +101,7 @@ public class DownloadFile : MonoBehaviour
 	IEnumerator IniciaDescarga ()
 	{
 		byte[] buffer = new byte[4096];
+		n = 0;
 
 		while (n < contentLength) {
 			if (networkStream.DataAvailable) {

@@ -6,7 +6,7 @@ public class InicializaEscena : MonoBehaviour {
 	private DownloadFile downloadFile;
 	private LoadAssetsBundle loadAssetBundle;
 	
-	private string host = "www.game-studio.example";
+	public string host = "www.game-studio.example";
 	private string uri = "/Unity";
 	private string file = "mynameisjonas.unity3d";
 	private string assetName = "my name is jonas";

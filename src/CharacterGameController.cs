@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CharacterGameController : MonoBehaviour {
+
+	public void PauseAnimation() {
+		animation.enabled = !animation.enabled;
+	}
+}

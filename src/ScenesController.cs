@@ -1,0 +1,3 @@
+public class ScenesController {
+	public static string currentScene = string.Empty;
+}
