@@ -50,39 +50,44 @@ public class DownloadFile : MonoBehaviour
 		client = new Socket (AddressFamily.InterNetwork,
 												 SocketType.Stream,
 												 ProtocolType.IP);
-		client.Connect (host, 80);
-		networkStream = new NetworkStream (client);
+		try {
+			client.Connect (host, 80);
+			networkStream = new NetworkStream (client);
 
-		byte[] bytesToSend = Encoding.Default.GetBytes (requestString);
-		networkStream.Write (bytesToSend, 0, bytesToSend.Length);
+			byte[] bytesToSend = Encoding.Default.GetBytes (requestString);
+			networkStream.Write (bytesToSend, 0, bytesToSend.Length);
 
-		BinaryReader br = new BinaryReader (networkStream, Encoding.Default);
-		String responseHeader = string.Empty;
-		String temp;
+			BinaryReader br = new BinaryReader (networkStream, Encoding.Default);
+			String responseHeader = string.Empty;
+			String temp;
 
-		do {
+			do {
 
-			temp = string.Empty;
+				temp = string.Empty;
 
-			char ch;
+				char ch;
 
-			while (true) {
+				while (true) {
+					ch = br.ReadChar ();
+					if (ch == '\r')
+						break;
+					temp += ch;
+				}
 				ch = br.ReadChar ();
-				if (ch == '\r')
-					break;
-				temp += ch;
-			}
-			ch = br.ReadChar ();
-			responseHeader += temp + "\r\n";
+				responseHeader += temp + "\r\n";
 
-		} while (temp.Length > 0);
+			} while (temp.Length > 0);
 
-		Debug.Log (responseHeader);
+			Debug.Log (responseHeader);
 
-		var contentLengthRegEx = new Regex (@"(?<=Content-Length:\s)\d+", RegexOptions.IgnoreCase);
-		contentLength = UInt32.Parse (contentLengthRegEx.Match (responseHeader).Value);
+			var contentLengthRegEx = new Regex (@"(?<=Content-Length:\s)\d+", RegexOptions.IgnoreCase);
+			contentLength = UInt32.Parse (contentLengthRegEx.Match (responseHeader).Value);
 
-		fileStream = new FileStream (localPath, FileMode.Create);
+			fileStream = new FileStream (localPath, FileMode.Create);
+		} catch {
+			client.Close ();
+			throw;
+		}
 
         download_state = download_state_activo;
 		StartCoroutine (IniciaDescarga ());
@@ -103,21 +108,26 @@ public class DownloadFile : MonoBehaviour
 		byte[] buffer = new byte[4096];
 		n = 0;
 
-		while (n < contentLength) {
-			if (networkStream.DataAvailable) {
-				read = networkStream.Read (buffer, 0, buffer.Length);
-				n += read;
-				fileStream.Write( buffer, 0, read );
-			} 
+		try {
+			while (n < contentLength) {
+				// Readable when data came, or when the server closed the connection (Read then gives 0).
+				if (client.Poll (0, SelectMode.SelectRead)) {
+					read = networkStream.Read (buffer, 0, buffer.Length);
+					if (read == 0)
+						yield break;
+					n += read;
+					fileStream.Write( buffer, 0, read );
+				} 
 
-            progress = "Downloaded: " + n + " of " + contentLength + " bytes ...";
-			Debug.Log ("Downloaded: " + n + " of " + contentLength + " bytes ...");
-			yield return new WaitForSeconds(0.1f);
+	            progress = "Downloaded: " + n + " of " + contentLength + " bytes ...";
+				Debug.Log ("Downloaded: " + n + " of " + contentLength + " bytes ...");
+				yield return new WaitForSeconds(0.1f);
+			}
+		} finally {
+			fileStream.Flush( );
+			fileStream.Close( );
+			client.Close( );
 		}
-
-		fileStream.Flush( );
-		fileStream.Close( );
-		client.Close( );
 
         download_state = download_state_finalizado;
 	}

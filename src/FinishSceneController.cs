@@ -194,14 +194,14 @@ public class FinishSceneController : FilesController {
 		}
 		 
 		// Reads the stored trophies after UpdateLevel, so this is already the larger of old and
-		// new; Next stays enabled once a level has ever reached 2 trophies.
+		// new; Next stays enabled once a level has ever reached 2 trophies, but for the last level.
 		UpdatePositionButtons(ConfigurationLevels.starsObtanied()[tempCurrentLevel], totalGetStartOnTheScene);
 		// Save runs last so the file holds both the played level and any unlocked next level.
 		SaveNewDataOnTheLevel();
 	}
 	
 	private void UpdatePositionButtons(int curStars, int obtainStars) { 				
-		if(curStars < 2 && obtainStars < 2) { 
+		if(curStars < 2 && obtainStars < 2 || CurrentGameData.currentlySelectedLevel >= ConfigurationLevels.level().Count - 1) { 
 			 btnNext.gameObject.GetComponent<UIButton>().isEnabled = false;
 		} 
 	}

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -155,6 +157,14 @@ public class SceneTests {
 	}
 
 	[Fact]
+	public void LastLevelDisablesNext() {
+		File.WriteAllText(saved, "1,0,0,False:2,0,0,False");
+		string output = Run("finish", "2", "16000", "10050", "Button - Next");
+		Assert.Contains("Button - Next: active, button disabled", output);
+		Assert.Contains("selected level: 1", output);
+	}
+
+	[Fact]
 	public void ReplayWithALowerScoreKeepsTheStoredBest() {
 		Run("finish", "1", "16000", "10050");
 		string output = Run("finish", "1", "4000", "10050");
@@ -203,6 +213,25 @@ public class SceneTests {
 			Assert.Contains("GUI label: Descarga finalizada", output);
 			Assert.Contains("InicializaEscena: active, audio \"my name is jonas\" playing", output);
 			Assert.Equal(File.ReadAllBytes(www + "/Unity/mynameisjonas.unity3d"), File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "mynameisjonas.unity3d")));
+		} finally {
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void DownloadEndsWhenTheServerClosesEarly() {
+		TcpListener server = new TcpListener(IPAddress.Loopback, 80);
+		server.Start();
+		Task.Run(() => {
+			using Socket client = server.AcceptSocket();
+			client.Receive(new byte[1024]);
+			client.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 10\r\n\r\nabc"));
+			client.Shutdown(SocketShutdown.Send);
+		});
+		try {
+			string output = Run("assets", "127.0.0.1", "Descargar Archivo");
+			Assert.Contains("GUI label: Downloaded: 3 of 10 bytes", output);
+			Assert.Contains("saved mynameisjonas.unity3d: 3 bytes", output);
 		} finally {
 			server.Stop();
 		}
