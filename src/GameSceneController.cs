@@ -53,10 +53,10 @@ public class GameSceneController : MonoBehaviour {
 				} else if(button.name == btnMenu.gameObject.name) { 
 					// Leaving the scene only hides the popup and does not resume tweens or the
 					// song, as the scene is being replaced.
-					ShowPopupPause2(false);
+					ShowPopupPauseWithoutTweens(false);
 					AutoFade.LoadLevel("Scene-Level", 0.5f, 0.5f, Color.black);
 				} else if(button.name == btnReset.gameObject.name) { 
-					ShowPopupPause2(false);
+					ShowPopupPauseWithoutTweens(false);
 					AutoFade.LoadLevel("Scene-Game-" + CurrentGameData.currentlySelectedCharacter, 0.5f, 0.5f, Color.black);
 				}
 				
@@ -87,7 +87,7 @@ public class GameSceneController : MonoBehaviour {
 	}
 	
 	//ocultar el popup pause sin modificar los iTween
-	private void ShowPopupPause2(bool isShow) {
+	private void ShowPopupPauseWithoutTweens(bool isShow) {
 		showPopupPause = isShow;
 		popupPause.SetActive(isShow);
 	}
