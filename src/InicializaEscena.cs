@@ -30,7 +30,7 @@ public class InicializaEscena : MonoBehaviour {
 			Caching.CleanCache();
 			
 			// Cargamos el archivo
-			string url = "http://" + host + string.Empty + uri + "/" + file;
+			string url = "http://" + host + uri + "/" + file;
 			StartCoroutine(loadAssetBundle.LoadFile(url, assetName));
 		}
 		if (GUI.Button (new Rect(0, 115, Screen.width, 40), "cargar desde el dispositivo v1")) {

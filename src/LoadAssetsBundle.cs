@@ -3,7 +3,6 @@ using System.Collections;
 
 public class LoadAssetsBundle : MonoBehaviour {
 
-	public LoadAssetsBundle(){}
 	public IEnumerator LoadFile(string BundleURL, string AssetName) {
 
 		// Start a download of the given URL
